@@ -1,0 +1,14 @@
+/// <summary>
+/// Axis that an animation acts on.
+/// </summary>
+public enum AnimAxis
+{
+	X,
+	Y
+}
+
+enum AnimState
+{
+	Playing,
+	Looping
+}
