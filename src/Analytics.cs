@@ -160,7 +160,7 @@ public static class Analytics {
 	/// </summary>
 	/// <param name="eventType">Event type.</param>
 	/// <param name="keyVals">Key vals.</param>
-	public static void Log(AnalyticEvents eventType, string[] keyVals)
+	public static void Log(AnalyticEvents eventType, params string[] keyVals)
 	{
 		//--- Flurry Code ---
 		FlurryAnalytics.Instance().LogEvent(eventType.ToString(), keyVals);

@@ -6,9 +6,3 @@ public enum AnimAxis
 	X,
 	Y
 }
-
-enum AnimState
-{
-	Playing,
-	Looping
-}

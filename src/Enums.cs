@@ -190,12 +190,6 @@ public enum ShareChannel
 	User_invite,
 }
 
-public enum ShowHideChildrenType
-{
-	Activation,
-	Alpha
-};
-
 public enum SpinType
 {
 	Spin,

@@ -6,17 +6,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
 using System.Collections.Generic;
 
-public enum FaucetConnectionStatus
-{
-	Blocked,
-	CheckUser_InProgress,
-	CheckUser_Failed,
-	CheckUser_Success,
-	Payment_InProgress,
-	Payment_Failed,
-	Payment_Success	
-}
-
 public class FaucetMgr : MonoBehaviour 
 {
 	public static readonly ObscuredString PaymentURL = Const.FaasURI + "Payment";

@@ -3,14 +3,6 @@ using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
 using TMPro;
 
-public enum RouletteState
-{
-    Idle,
-    SpinningRoulette,
-    SpinningDoubleOrNothing,
-    Reward
-}
-
 /// <summary>
 /// Drives the wheel and double-or-nothing buttons, sounds and currency changes from a single state.
 /// </summary>

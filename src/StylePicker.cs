@@ -21,7 +21,7 @@ public class StylePicker : MonoBehaviour
 		// loaded under its real name.
 		if(styleVal == "game") styleVal = "game_original";
 
-		Analytics.Log(AnalyticEvents.OnOfferwallInitFailed, new string[]{"Style:" + styleVal});
+		Analytics.Log(AnalyticEvents.OnPickStyle, new string[]{"Style:" + styleVal});
 		SceneManager.LoadScene(sceneName);
 	}
 	#endregion

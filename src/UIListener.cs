@@ -256,6 +256,7 @@ public class UIListener : MonoBehaviour {
     if (email.Length > 0) {
       transactionOKText.text += email + "</color></size>";
     }
+    transactionOKScreen.SetActive(true);
     UIRewardScreen.Instance.OnSuccess();
     // Kept for the rate prompt, which needs a transfer of at least 1200 before it appears.
     lastTransactionAmount = bitCoinsTransfered;

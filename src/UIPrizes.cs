@@ -69,8 +69,8 @@ public class UIPrizes : MonoBehaviour
     public void OnTogglePrizes()
     {
         SfxMgr.Instance.OnPlaySfx(SfxType.GenericTap);
-        // Sound is chosen from the state before the toggle, so an open panel plays MenuClose.
-        SfxMgr.Instance.OnPlaySfx(IsShowing() ? SfxType.MenuClose : SfxType.MenuOpen);
+        // Sound is chosen from the state before the toggle, so an open panel plays WindowClose.
+        SfxMgr.Instance.OnPlaySfx(IsShowing() ? SfxType.WindowClose : SfxType.WindowOpen);
 
         OnShowPrizes(!IsShowing());
     }

@@ -19,6 +19,6 @@ public class UITextClaimsLeft : MonoBehaviour
 	{
 		var missingTicketsCount = MyProfile.Instance.GetTicketsCount();
 		// Refreshed every frame; e.g. 2 tickets and a limit of 5 show "CLAIMS LEFT 2/5".
-		text.text = "CLAIMS LEFT " + missingTicketsCount + "/" + Const.NunClaimsForLockDown;
+		text.text = "CLAIMS LEFT " + missingTicketsCount + "/" + Const.MaxTickets;
 	}
 }
