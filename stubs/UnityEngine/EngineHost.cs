@@ -56,15 +56,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             keysDown = keysNext;
             keysNext = new HashSet<KeyCode>();
-            foreach (var b in Live()) if (b is MonoBehaviour && b.live && !b.started) { b.started = true; Send(b, "Start"); }
-            foreach (var b in Live()) if (b.live && b.started) Send(b, "Update");
-            foreach (var co in routines.ToArray().Reverse()) if (!co.done && co.frame != frame && Ready(co)) Step(co);
-            routines.RemoveAll(co => co.done);
-            foreach (var b in Live()) if (b.live && b.started) Send(b, "LateUpdate");
-            foreach (var b in Live()) if (b is Animator a && a.live) a.Tick(Time.deltaTime);
-            var due = doomed.Where(d => d.at <= Time.time).ToList();
-            doomed.RemoveAll(d => d.at <= Time.time);
-            foreach (var d in due) DestroyNow(d.obj);
+            // A requested load happens at the start of the next frame, whose Start and Update then run.
             if (loadIndex >= 0 && (loadOp == null || loadOp.allowSceneActivation))
             {
                 int index = loadIndex;
@@ -74,6 +66,15 @@ namespace UnityEngine
                 LoadScene(index);
                 if (op != null) { op.isDone = true; op.progress = 1f; }
             }
+            foreach (var b in Live()) if (b is MonoBehaviour && b.live && !b.started) { b.started = true; Send(b, "Start"); }
+            foreach (var b in Live()) if (b.live && b.started) Send(b, "Update");
+            foreach (var co in routines.ToArray().Reverse()) if (!co.done && co.frame != frame && Ready(co)) Step(co);
+            routines.RemoveAll(co => co.done);
+            foreach (var b in Live()) if (b.live && b.started) Send(b, "LateUpdate");
+            foreach (var b in Live()) if (b is Animator a && a.live) a.Tick(Time.deltaTime);
+            var due = doomed.Where(d => d.at <= Time.time).ToList();
+            doomed.RemoveAll(d => d.at <= Time.time);
+            foreach (var d in due) DestroyNow(d.obj);
             keysDown.Clear();
         }
 
