@@ -1,4 +1,4 @@
-// Stand-in for the Supersonic ads SDK (Supersonic.Agent, SupersonicEvents): inits succeed, shown ads run their whole event sequence at once.
+// Stand-in for the Supersonic ads SDK (Supersonic.Agent, SupersonicEvents): inits succeed, shown ads run their whole event sequence at once; the offerwall fails to show offline.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -39,10 +39,10 @@ public sealed class Supersonic
 
 	public void showOfferwall()
 	{
-		if (!offerwallReady)
+		if (!offerwallReady || Application.internetReachability == NetworkReachability.NotReachable)
 		{
 			EngineHost.Output("[ad] offerwall not available");
-			SupersonicEvents.OfferwallShowFailed(new SupersonicError(509, "Show Fail - Offerwall was not initialized"));
+			SupersonicEvents.OfferwallShowFailed(new SupersonicError(509, offerwallReady ? "Show Fail - No internet connection" : "Show Fail - Offerwall was not initialized"));
 			return;
 		}
 		const int credits = 10;
