@@ -61,14 +61,15 @@ public static class Utils
 	}
 
 	/// <summary>
-	/// False (and an empty value) when the reply lacks the key; otherwise its value as a string.
+	/// False (and a null value, which TrySynchData reads as an old reply without that field) when the
+	/// reply lacks the key; otherwise its value as a string.
 	/// </summary>
 	public static bool ParseResponseParam(Dictionary<string, object> data, string key, out ObscuredString value)
 	{
 		object obj;
 		if (data == null || !data.TryGetValue(key, out obj))
 		{
-			value = string.Empty;
+			value = null;
 			return false;
 		}
 		value = obj == null ? string.Empty : Convert.ToString(obj, CultureInfo.InvariantCulture);
