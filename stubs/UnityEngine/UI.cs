@@ -64,7 +64,7 @@ namespace UnityEngine.UI
     {
         public bool interactable { get; set; } = true;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
-        public virtual bool IsInteractable() => interactable && isActiveAndEnabled;
+        public virtual bool IsInteractable() => interactable;
     }
 
     public class Button : Selectable
