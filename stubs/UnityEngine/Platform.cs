@@ -24,7 +24,8 @@ namespace UnityEngine
         public static string productName => "Bitcoin Gatcha";
         public static NetworkReachability internetReachability => EngineHost.Reachability;
         public static void OpenURL(string url) => EngineHost.Print("[url]", url);
-        public static void Quit() => EngineHost.QuitRequested = true;
+        // Like Unity, quitting writes the PlayerPrefs that were set since the last Save.
+        public static void Quit() { PlayerPrefs.Save(); EngineHost.QuitRequested = true; }
     }
 
     public static class Screen
@@ -86,7 +87,6 @@ namespace UnityEngine
         {
             Remove(key);
             table(S)[key] = value;
-            Save();
         }
 
         static void Remove(string key)
@@ -103,7 +103,7 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
-        public static void DeleteKey(string key) { Remove(key); Save(); }
+        public static void DeleteKey(string key) => Remove(key);
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(S, new JsonSerializerOptions { WriteIndented = true }));
     }
 
