@@ -25,9 +25,7 @@ public static class Program
 
     public static void Run(TextReader input)
     {
-        var net = EngineHost.Reachability;
         EngineHost.Reset();
-        EngineHost.Reachability = net;
         EngineHost.RegisterScene("splash", Scenes.Splash);
         EngineHost.RegisterScene("game", Scenes.Game);
         EngineHost.RegisterScene("internet_check", Scenes.InternetCheck);

@@ -103,7 +103,6 @@ namespace UnityEngine
             Time.time = Time.deltaTime = 0;
             Time.timeScale = 1;
             QuitRequested = false;
-            Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PlayerPrefs.Drop();
         }
 
