@@ -16,11 +16,6 @@ public class RankingsMgr : MonoBehaviour
 	public bool NeedRefresh = true;
 	public bool ConectionErrorDetected = false;
 
-	private RankingsConnectionStatus status = RankingsConnectionStatus.Offline;
-	public RankingsConnectionStatus Status
-	{
-		get { return status; }
-	}
 	private bool lastCallOK = false;
 
 	void Awake()
@@ -99,12 +94,10 @@ public class RankingsMgr : MonoBehaviour
 		request.CustomCertificateVerifyer = new CustomVerifier();
 		request.UseAlternateSSL = true;
 		request.Send();
-		status = RankingsConnectionStatus.Rankings_InProgress;
 	}
 
 	private void OnRankingsSuccess(RankingData data, RankingsCallType callType, string email)
 	{
-		status = RankingsConnectionStatus.Rankings_Success;
 		lastCallOK = true;
 		ConectionErrorDetected = false;
 		NeedRefresh = false;
@@ -122,7 +115,6 @@ public class RankingsMgr : MonoBehaviour
 
 	private void OnRankingsFailed(string errorMsg, string email)
 	{
-		status = RankingsConnectionStatus.Rankings_Failed;
 		lastCallOK = false;
 		ConectionErrorDetected = true;
 		NeedRefresh = true;

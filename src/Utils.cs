@@ -28,8 +28,6 @@ public static class Utils
 	/// </summary>
 	public static string GetFormattedTimeSpan(TimeSpan timeSpan)
 	{
-		if (timeSpan < TimeSpan.Zero)
-			timeSpan = TimeSpan.Zero;
 		return string.Format(CultureInfo.InvariantCulture, "{0:00}:{1:00}:{2:00}", (int)timeSpan.TotalHours, timeSpan.Minutes, timeSpan.Seconds);
 	}
 	#endregion
