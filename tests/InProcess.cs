@@ -73,10 +73,8 @@ public static class Game
     /// <summary>A PlayerPrefs file: the email (if any) and other strings, and ints, as JSON members.</summary>
     public static string Prefs(string email, string ints = "", string strings = "")
     {
-        var path = Kit.NewPrefs();
         if (email != null) strings = "\"email\":\"" + email + "\"" + (strings.Length > 0 ? "," : "") + strings;
-        File.WriteAllText(path, "{\"ints\":{" + ints + "},\"strings\":{" + strings + "}}");
-        return path;
+        return Kit.Prefs(ints, strings);
     }
 
     public static object[] Concat(params object[] parts)

@@ -18,13 +18,6 @@ public class Jobs
     const string CloseClaim = "tap RewardScreen\ntap JackpotCloseButton\ntap BigWinCloseButton\n";
     const string Table = "(10|20|50|100|250|500|1,000|5,000)";  // the stand-in server's prizes
 
-    static string Prefs(string ints, string strings)
-    {
-        var path = Kit.NewPrefs();
-        File.WriteAllText(path, "{\"ints\":{" + ints + "},\"floats\":{},\"strings\":{" + strings + "}}");
-        return path;
-    }
-
     /// <summary>What the n-th run of the given command printed (the echoed command first).</summary>
     static string Step(string output, string command, int n = 0) =>
         ("\n" + output.Replace("\r", "")).Split("\n> ").Where(s => s == command || s.StartsWith(command + "\n")).ElementAt(n);
@@ -194,7 +187,7 @@ public class Jobs
     {
         using var server = new Server("--blacklist", "bad@x.example");
         // A returning player whose saved profile still says 2 tickets and a lock of an hour.
-        var prefs = Prefs("\"tickets\":2", "\"email\":\"good@x.example\",\"lockEnd\":\"" + DateTime.UtcNow.AddHours(1).ToBinary() + "\"");
+        var prefs = Kit.Prefs("\"tickets\":2", "\"email\":\"good@x.example\",\"lockEnd\":\"" + DateTime.UtcNow.AddHours(1).ToBinary() + "\"");
         var output = Kit.Play(server, Launch + "show\ntap LoginButton\ntype EmailField bad@x.example\ntap SignInOKButton\nwait 1\nshow", prefs);
         Assert.Contains("[analytics] OnCheckUser_Success", Step(output, "wait 3"));
         Assert.Contains("ClaimsLeftText | Text \"CLAIMS LEFT 5/5\"", Shown(output, 0));
@@ -209,7 +202,7 @@ public class Jobs
     public void Job09_Claim_RewardScreenWithTheAmount_LuckyMeterAndFrenzy_LockCountdownAndRefill()
     {
         using var server = new Server("--lock-seconds", "4");
-        var prefs = Prefs("\"luckyMeter\":9,\"ratePopupShown\":1", "\"email\":\"claim@x.example\"");
+        var prefs = Kit.Prefs("\"luckyMeter\":9,\"ratePopupShown\":1", "\"email\":\"claim@x.example\"");
         const string claim = "tap ClaimButton\nwait 1\n";
         var output = Kit.Play(server, Launch + "tap PrizesButton\n" + Spin + claim + "show\n" + CloseClaim
             + Spin + "show\n" + claim + CloseClaim
@@ -257,7 +250,7 @@ public class Jobs
     public void Job11_AntiCheat_FlaggedProfileShowsTheScreen_BlocksClaims_OkCloses()
     {
         using var server = new Server();
-        var prefs = Prefs("\"cheater\":1", "\"email\":\"cheat@x.example\"");
+        var prefs = Kit.Prefs("\"cheater\":1", "\"email\":\"cheat@x.example\"");
         var output = Kit.Play(server, Launch + "show\ntap AntiCheatOKButton\ntap PrizesButton\n" + Spin + "tap ClaimButton\nwait 1\nshow", prefs);
         Assert.Contains("AntiCheatScreen | Text \"CHEATING DETECTED. CLAIMS ARE DISABLED ON THIS DEVICE.\"", Shown(output, 0));
         Assert.Contains("[analytics] OnAntiCheat_OK", Step(output, "tap AntiCheatOKButton"));
@@ -287,13 +280,13 @@ public class Jobs
     public void Job13_Rankings_WelcomeBackForReferralEarnings_InviteButtons_Leaderboard()
     {
         using var server = new Server();
-        var referrer = Prefs("", "\"email\":\"ref@x.example\"");
+        var referrer = Kit.Prefs("", "\"email\":\"ref@x.example\"");
         Kit.Play(server, Launch, referrer);
         var code = Regex.Match(File.ReadAllText(referrer), "\"referral\": *\"(\\w+)\"").Groups[1].Value;
         Assert.NotEmpty(code);
 
         var friend = Kit.Play(server, Launch + "tap PrizesButton\n" + Spin + "tap ClaimButton\nwait 1",
-            Prefs("", "\"email\":\"friend@x.example\",\"referrer\":\"" + code + "\""));
+            Kit.Prefs("", "\"email\":\"friend@x.example\",\"referrer\":\"" + code + "\""));
         int prize = Reward(friend, "OnEndSpinRoulette");
         Assert.Contains("[analytics] OnPayment_Success", friend);
 
@@ -313,7 +306,7 @@ public class Jobs
     {
         using var server = new Server();
         var output = Kit.Play(server, Launch + "tap SocialButton\ntap ShareFBButton\ntap SocialButton\ntap ShareTWButton\n"
-            + "tap SocialButton\ntap ShareMailButton\ntap SocialButton\ntap CopyLinksButton\nshow", Prefs("", "\"email\":\"s@x.example\""));
+            + "tap SocialButton\ntap ShareMailButton\ntap SocialButton\ntap CopyLinksButton\nshow", Kit.Prefs("", "\"email\":\"s@x.example\""));
         var code = Regex.Match(output, @"\[fb\] invite https://fb.example/invite/(\w+)").Groups[1].Value;
         Assert.NotEmpty(code);
         Assert.Matches("\\[tweet\\] .*" + code, Step(output, "tap ShareTWButton"));
@@ -378,7 +371,7 @@ public class Jobs
     public void Job20_Hud_ShowsTheProfileAndTheEffectsMove()
     {
         using var server = new Server();
-        var prefs = Prefs("\"luckyMeter\":10", "\"email\":\"hud@x.example\"");
+        var prefs = Kit.Prefs("\"luckyMeter\":10", "\"email\":\"hud@x.example\"");
         var output = Kit.Play(server, Launch + "show\nnet off\nwait 0.5\nshow", prefs);
         var hud = Shown(output, 0);
         foreach (var line in new[] {

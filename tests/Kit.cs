@@ -65,6 +65,14 @@ public static class Kit
     /// <summary>A fresh PlayerPrefs file: a new player on a new install.</summary>
     public static string NewPrefs() => Path.Combine(Path.GetTempPath(), "pp-" + Guid.NewGuid().ToString("N") + ".json");
 
+    /// <summary>A returning player's PlayerPrefs file, with these ints and strings as JSON members.</summary>
+    public static string Prefs(string ints, string strings)
+    {
+        var path = NewPrefs();
+        File.WriteAllText(path, "{\"ints\":{" + ints + "},\"floats\":{},\"strings\":{" + strings + "}}");
+        return path;
+    }
+
     /// <summary>
     /// Plays the script (one command a line) and returns everything the host printed. With a delay,
     /// every connection to the server is held that many seconds first (a slow network).
