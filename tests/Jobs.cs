@@ -239,11 +239,17 @@ public class Jobs
     public void Job10_AntiProxy_PinFailingCertificateShowsTheScreenWithCode23()
     {
         using var server = new Server("--cert", "stubs/GameServer/badserver.pem", "--key", "stubs/GameServer/badserver.key");
-        var output = Kit.Play(server, Launch + "show\ntap AntiProxyCloseButton\nshow");
+        var prefs = Kit.Prefs("", "\"email\":\"proxy@x.example\"");
+        var output = Kit.Play(server, Launch + "show\ntap AntiProxyCloseButton\ntap FaucetFailCloseButton\nshow\ntap AntiProxyCloseButton\nshow", prefs);
         Assert.Contains("[analytics] OnShowAntiProxyScreen errorId:23", output);
         Assert.Contains("AntiProxyScreen | Text \"NETWORK NOT SUPPORTED\"", Shown(output, 0));
         Assert.Matches("ProxyErrorText \\| Text \"YOUR NETWORK CONNECTION IS NOT SUPPORTED.*ERROR: 23\"", Shown(output, 0));
-        Assert.DoesNotContain("AntiProxyScreen", Shown(output, 1));
+        // The screens stack in the order OnCloseScreen closes them: the popup on top closes first.
+        Assert.Contains("FaucetFailScreen", Shown(output, 0));
+        Assert.Contains("AntiProxyCloseButton is covered by FaucetFailScreen", Step(output, "tap AntiProxyCloseButton", 0));
+        Assert.DoesNotContain("FaucetFailScreen", Shown(output, 1));
+        Assert.Contains("AntiProxyScreen", Shown(output, 1));
+        Assert.DoesNotContain("AntiProxyScreen", Shown(output, 2));
     }
 
     [Fact]
