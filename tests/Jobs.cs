@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public class Jobs
 {
-    const string Launch = "wait 3\n";                        // splash 2 s, then the server's replies
+    const string Launch = "wait 6\n";                        // splash 2 s, then the server's replies
     const string Spin = "tap FreeSpinButton\nwait 2.3\n";     // spin 2 s
     const string Don = "tap DoubleOrNothingButton\nwait 1.2\n"; // double or nothing 1 s
     // Closes the reward screen, then the celebration (jackpot or big win at random; the other tap is refused).
@@ -189,7 +189,7 @@ public class Jobs
         // A returning player whose saved profile still says 2 tickets and a lock of an hour.
         var prefs = Kit.Prefs("\"tickets\":2", "\"email\":\"good@x.example\",\"lockEnd\":\"" + DateTime.UtcNow.AddHours(1).ToBinary() + "\"");
         var output = Kit.Play(server, Launch + "show\ntap LoginButton\ntype EmailField bad@x.example\ntap SignInOKButton\nwait 1\nshow", prefs);
-        Assert.Contains("[analytics] OnCheckUser_Success", Step(output, "wait 3"));
+        Assert.Contains("[analytics] OnCheckUser_Success", Step(output, "wait 6"));
         Assert.Contains("ClaimsLeftText | Text \"CLAIMS LEFT 5/5\"", Shown(output, 0));
         Assert.DoesNotContain("LockedScreen", Shown(output, 0));
         Assert.Contains("SocialButton | Text \"INVITE\" | Button [on]", Shown(output, 0));

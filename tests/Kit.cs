@@ -7,6 +7,9 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 
+// The test classes each start servers and hosts on the same few CPUs: run them one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>The stand-in game server, started on a free loopback port for one test.</summary>
 public sealed class Server : IDisposable
 {

@@ -43,7 +43,7 @@ public static class Printed
 /// <summary>The rules and error paths the jobs rest on, through the host (a subprocess) against the stand-in server.</summary>
 public class Rules
 {
-    const string Launch = "wait 4.5\n"; // splash, then the prize table: the prizes panel opens by itself
+    const string Launch = "wait 7.5\n"; // splash, then the prize table: the prizes panel opens by itself
 
     /// <summary>Payments straight to the server, as another player or device would make them.</summary>
     static void Pay(Server server, string user, string device, int amount, int times = 1)
