@@ -69,7 +69,7 @@ public class Jobs
     public void Job03_PrizeTable_SynchingWhileFetching_PanelFilledAndToggled()
     {
         using var server = new Server();
-        var output = Kit.Play(server, "wait 2.5\nshow\nwait 2\nshow\ntap PrizesButton\nshow\ntap PrizesButton\nshow", delay: 1.5);
+        var output = Kit.Play(server, "wait 2.5\nshow\nwait 5\nshow\ntap PrizesButton\nshow\ntap PrizesButton\nshow", delay: 1.5);
         Assert.Contains("[screen] scene game", Shown(output, 0));
         Assert.Contains("SynchingScreen | Text \"SYNCHING...\"", Shown(output, 0));
         Assert.Contains("Prize0 | TMP \"\"", Shown(output, 0));

@@ -168,7 +168,7 @@ public class Rules
     {
         using var server = new Server();
         string lockEnd = DateTime.UtcNow.AddHours(36).ToBinary().ToString(CultureInfo.InvariantCulture);
-        var s = Printed.Shows(Kit.Play(server, "wait 4\nshow", Game.Prefs(null, "\"tickets\":0", "\"lockEnd\":\"" + lockEnd + "\"")))[0];
+        var s = Printed.Shows(Kit.Play(server, Launch + "show", Game.Prefs(null, "\"tickets\":0", "\"lockEnd\":\"" + lockEnd + "\"")))[0];
         Assert.True(Printed.On(s, "LockedScreen"));
         Assert.Matches("^35:59:[0-5][0-9]$", Printed.Text(s, "LockedWaitTime"));
         Assert.Equal("5,000", Printed.Text(s, "Prize0")); // the table arrived
