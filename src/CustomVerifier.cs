@@ -9,7 +9,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Certificate verifier for BestHTTP. It accepts a TLS connection only when the URL is one of the
-/// known endpoints and the leaf certificate matches the expected subject, issuer and serial.
+/// known endpoints and the leaf certificate matches the expected subject, issuer and serial, and
+/// chains to a trusted root.
 /// </summary>
 internal class CustomVerifier : ICertificateVerifyer
 {
@@ -22,7 +23,7 @@ internal class CustomVerifier : ICertificateVerifyer
 	ObscuredString[] validSerials = new ObscuredString[] {"15845195627667947633", "12628663384324562907"};
 	/// <summary>
 	/// Static code for the last rejection reason: 0 means the check started, 1 is subject, 2 is
-	/// issuer, 3 is serial and 4 is a self-issued certificate. It is shared by all instances and
+	/// issuer (or a chain that is not trusted), 3 is serial and 4 is a self-issued certificate. It is shared by all instances and
 	/// threads.
 	/// </summary>
 	public static int subErrorId = -1;
@@ -66,7 +67,8 @@ internal class CustomVerifier : ICertificateVerifyer
 			}
 		}
 
-		if(!issuerMatches)
+		// The issuer text alone can be copied, so the leaf must also chain to a trusted root.
+		if(!issuerMatches || !IsChainTrusted(certs))
 		{
 			subErrorId = 2;
 			return false;
@@ -99,6 +101,21 @@ internal class CustomVerifier : ICertificateVerifyer
 		}
 		
 		return true;
+	}
+
+	/// <summary>
+	/// Builds the chain of certs[0], with the other certificates the server sent as intermediates,
+	/// against the system's trusted roots, so that every signature on it is checked.
+	/// </summary>
+	static bool IsChainTrusted(X509CertificateStructure[] certs)
+	{
+		using (X509Chain chain = new X509Chain())
+		{
+			chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+			for (int i = 1; i < certs.Length; i++)
+				chain.ChainPolicy.ExtraStore.Add(X509CertificateLoader.LoadCertificate(certs[i].GetEncoded()));
+			return chain.Build(X509CertificateLoader.LoadCertificate(certs[0].GetEncoded()));
+		}
 	}
 
 	/// <summary>

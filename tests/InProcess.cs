@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +14,12 @@ public class InProcessCollection { }
 /// <summary>The host's Program.Run in this process: each script item is a command line, or an action run between two lines.</summary>
 public static class Game
 {
+    [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
+
+    /// <summary>OpenSSL reads SSL_CERT_FILE from the process's own environment, once: trust the stand-in server's CA as the started host does.</summary>
+    [ModuleInitializer]
+    internal static void TrustTheServerCa() => setenv("SSL_CERT_FILE", Path.Combine(Kit.Root, "stubs/GameServer/ca.pem"), 1);
+
     sealed class Script : TextReader
     {
         readonly Queue<object> items;
@@ -29,7 +37,7 @@ public static class Game
 
     public static string Play(int port, string prefs, params object[] script)
     {
-        var env = new[] { ("PLAYERPREFS_FILE", prefs), ("GAME_SERVER", "127.0.0.1:" + port), ("SSL_CERT_FILE", Path.Combine(Kit.Root, "stubs/GameServer/ca.pem")) };
+        var env = new[] { ("PLAYERPREFS_FILE", prefs), ("GAME_SERVER", "127.0.0.1:" + port) };
         var saved = Array.ConvertAll(env, e => Environment.GetEnvironmentVariable(e.Item1));
         var output = EngineHost.Output;
         var lines = new List<string>();

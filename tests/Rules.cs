@@ -218,6 +218,20 @@ public class RulesInProcess
         return Leaf(new CertificateRequest(subject, rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(1)));
     }
 
+    /// <summary>A leaf with the pinned subject, issuer text and serial, signed by a CA made here under the same name.</summary>
+    static X509CertificateStructure Forged()
+    {
+        using var caKey = RSA.Create(2048);
+        using var leafKey = RSA.Create(2048);
+        var name = X509Certificate2.CreateFromPem(File.ReadAllText(Path.Combine(Kit.Root, "stubs/GameServer/ca.pem"))).SubjectName;
+        var caRequest = new CertificateRequest(name, caKey, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+        caRequest.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+        using var ca = caRequest.CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(2));
+        var serial = System.Numerics.BigInteger.Parse("15845195627667947633").ToByteArray(false, true);
+        var leaf = new CertificateRequest("CN=rewards-api.example", leafKey, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+        return Leaf(leaf.Create(ca, DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(1), serial));
+    }
+
     [Fact]
     public void CustomVerifier_ChecksTheUrlThenSubjectIssuerSerial()
     {
@@ -231,6 +245,7 @@ public class RulesInProcess
             (FaucetMgr.PaymentURL, SelfSigned("CN=evil.example"), 21),                      // fails every check: the subject counts
             (FaucetMgr.PaymentURL, SelfSigned("CN=rewards-api.example"), 22),               // self-issued, wrong serial: the issuer counts
             (FaucetMgr.PaymentURL, Pem("badserver.pem"), 23),                               // right CA, serial 4242
+            (FaucetMgr.PaymentURL, Forged(), 22),                                           // every pin copied, another CA's signature
         };
         var valid = new List<bool>();
         var script = new List<object> { "wait 0", Game.Started };
