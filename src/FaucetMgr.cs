@@ -88,8 +88,9 @@ public class FaucetMgr : MonoBehaviour
 
 	public ObscuredBool TrySynchData(string ticketsRemainingDeviceStr, string timeRemainingDeviceStr, string errorMsgStr)
 	{
-		int ticketsRemaining = 0;
-		if (!Int32.TryParse(ticketsRemainingDeviceStr, out ticketsRemaining))
+		int ticketsRemaining = MyProfile.Instance.GetTicketsCount();
+		// Could be null for Old Addons: the device keeps its own count.
+		if (ticketsRemainingDeviceStr != null && !Int32.TryParse(ticketsRemainingDeviceStr, out ticketsRemaining))
 		{
 			status = FaucetConnectionStatus.Blocked;
 			ShowErrorPopup(errorMsgStr, AnalyticEvents.OnSynchData_Fail);

@@ -297,16 +297,22 @@ public class RulesInProcess
     }
 
     [Fact]
-    public void FaucetMgr_APaymentReplyWithoutTimeMeansNoLock()
+    public void FaucetMgr_APaymentReplyWithoutTimeOrTicketsStillSynchs()
     {
-        bool synched = false;
+        var synched = new List<bool>();
+        int tickets = 0;
         Game.Play(ClosedPort(), Game.Prefs(null), "wait 0", Game.Started, (Action)(() =>
         {
-            var reply = new Dictionary<string, object> { ["success"] = "1", ["tickets_remaining_device"] = "4" };
-            Utils.ParseResponseParam(reply, "tickets_remaining_device", out var tickets);
-            Utils.ParseResponseParam(reply, "time_remaining_device", out var seconds); // as FaucetMgr.Payment reads it
-            synched = FaucetMgr.Instance.TrySynchData(tickets, seconds, "");
+            foreach (var reply in new[] { new Dictionary<string, object> { ["success"] = "1", ["tickets_remaining_device"] = "4" },
+                                          new Dictionary<string, object> { ["success"] = "1", ["time_remaining_device"] = "0" } })
+            {
+                Utils.ParseResponseParam(reply, "tickets_remaining_device", out var count); // as FaucetMgr.Payment reads them
+                Utils.ParseResponseParam(reply, "time_remaining_device", out var seconds);
+                synched.Add(FaucetMgr.Instance.TrySynchData(count, seconds, ""));
+            }
+            tickets = MyProfile.Instance.GetTicketsCount();
         }));
-        Assert.True(synched);
+        Assert.Equal(new[] { true, true }, synched);
+        Assert.Equal(4, tickets);
     }
 }
