@@ -66,7 +66,8 @@ public class UIImageAnim : MonoBehaviour
             }
         }
 
-        if (image.enabled)
+        // Without a button only the wait hides the image, and the wait must run to show it again.
+        if (image.enabled || (!button && state == AnimState.Looping))
         {
             UpdateAnimation();
         }

@@ -297,6 +297,22 @@ public class RulesInProcess
     }
 
     [Fact]
+    public void UIImageAnim_WithoutAButton_ShowsAgainAfterTheHiddenWait()
+    {
+        UnityEngine.UI.Image image = null;
+        bool hidden = false;
+        Game.Play(ClosedPort(), Game.Prefs(null), "wait 0", Game.Started, (Action)(() =>
+        {
+            image = new GameObject("Anim").AddComponent<UnityEngine.UI.Image>();
+            var anim = image.gameObject.AddComponent<UIImageAnim>();
+            Scenes.Set(anim, "frames", new[] { new Sprite("a"), new Sprite("b") });
+            Scenes.Set(anim, "waitTimeBetweenLoops", 0.2f);
+            Scenes.Set(anim, "hideWhileWaiting", true);
+        }), Game.Until(() => (hidden |= !image.enabled) && image.enabled, "the image shown after the wait"));
+        Assert.True(hidden);
+    }
+
+    [Fact]
     public void FaucetMgr_APaymentReplyWithoutTimeOrTicketsStillSynchs()
     {
         var synched = new List<bool>();
