@@ -65,6 +65,7 @@ public static class Analytics {
 
 		//Video Ads Analytics
 		case AnalyticEvents.OnVideoWatch_FreeDON:
+		case AnalyticEvents.OnVideoWatch_FrenzySpin:
 			return AnalyticEventCategories.VideoAds;
 
 		//FAQ Analytics
