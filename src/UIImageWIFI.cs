@@ -78,8 +78,8 @@ public class UIImageWIFI : MonoBehaviour
 					MyPing = 999;
 					waitingForPing = false;
 				}
-				// Ha llegado el resultado del ping.
-				else if (ping.isDone)
+				// Ha llegado el resultado del ping (a negative time has no reply: it waits for the timeout).
+				else if (ping.isDone && ping.time >= 0)
 				{
 					MyPing = ping.time;
 
