@@ -125,17 +125,18 @@ public class FaucetMgr : MonoBehaviour
 			return;
 
 		ObscuredString url = CheckUserURL;
+		long timeStamp = Utils.GetTimeStamp();
 		signatureInput = string.Empty;
 		signatureInput += "user" + MyProfile.Instance.GetLoggedInEmail().ToString();
 		signatureInput += "device_id" + SystemInfo.deviceUniqueIdentifier;
-		signatureInput += "timestamp" + Utils.GetTimeStamp();
+		signatureInput += "timestamp" + timeStamp;
 		signatureInput += Const.f_serutangis;
 		
 		url += "?user=" + Uri.EscapeDataString(MyProfile.Instance.GetLoggedInEmail().ToString());
 		url += "&device_id=" + SystemInfo.deviceUniqueIdentifier;
 		url += "&ref=" + MyProfile.Instance.GetReferrer();
 		url += "&game_id=" + Const.Game_ID;
-		url += "&timestamp=" + Utils.GetTimeStamp();
+		url += "&timestamp=" + timeStamp;
 		url += "&signature=" + CryptoUtils.GetMd5Hash(signatureInput);
 
 		HTTPRequest request = new HTTPRequest(new Uri(url), HTTPMethods.Get, delegate(HTTPRequest req, HTTPResponse resp) 
