@@ -48,18 +48,19 @@ public class UIRankingsLB : MonoBehaviour {
     #region Public Methods
     public void UpdateLBTexts(RankingData rankingData)
     {
-        // Reset every row background first so the previous highlight of the player does not stay
-        // on a row.
+        // Reset every row first so the previous highlight of the player, or a player no longer
+        // received, does not stay on a row.
         for (int i = 0; i < rows.Length; i++)
         {
             lbBgImages[i].color = Color.white;
+            rows[i].position.text = rows[i].username.text = rows[i].amount.text = string.Empty;
         }
 
         for (int i = 0; i < rankingData.near_players.Count; i++)
         {
             // Rows beyond MAX_ROWS are never written; rows, lbBgImages and near_players entries
             // are indexed together, so rows and lbBgImages need at least min(count, MAX_ROWS)
-            // entries. Rows past the received count keep their older texts.
+            // entries. Rows past the received count stay empty.
             if(i >= MAX_ROWS)
             {
                 break;
