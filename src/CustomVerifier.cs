@@ -23,14 +23,14 @@ internal class CustomVerifier : ICertificateVerifyer
 	ObscuredString[] validSerials = new ObscuredString[] {"15845195627667947633", "12628663384324562907"};
 	/// <summary>
 	/// Static code for the last rejection reason: 0 means the check started, 1 is subject, 2 is
-	/// issuer (or a chain that is not trusted), 3 is serial and 4 is a self-issued certificate. It is shared by all instances and
-	/// threads.
+	/// issuer (or a chain that is not trusted), 3 is serial and 4 is a self-issued certificate. It
+	/// is shared by all instances and threads.
 	/// </summary>
 	public static int subErrorId = -1;
 
 	/// <summary>
-	/// Only certs[0], the server's own certificate, is examined. The checks run in order and return
-	/// at the first failure, so subErrorId names the first rule broken.
+	/// Only certs[0], the server's own certificate, is pinned; the others only help build its chain.
+	/// The checks run in order and return at the first failure, so subErrorId names the first rule broken.
 	/// </summary>
 	public ObscuredBool ValidateCerts(X509CertificateStructure[] certs)
 	{
