@@ -18,7 +18,7 @@ public static class Game
 
     /// <summary>OpenSSL reads SSL_CERT_FILE from the process's own environment, once: trust the stand-in server's CA as the started host does.</summary>
     [ModuleInitializer]
-    internal static void TrustTheServerCa() => setenv("SSL_CERT_FILE", Path.Combine(Kit.Root, "stubs/GameServer/ca.pem"), 1);
+    internal static void TrustTheServerCa() => setenv("SSL_CERT_FILE", Kit.CaFile, 1);
 
     sealed class Script : TextReader
     {

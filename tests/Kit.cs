@@ -41,6 +41,8 @@ public sealed class Server : IDisposable
 public static class Kit
 {
     public static readonly string Root = FindRoot();
+    /// <summary>The stand-in server's CA, which the started game trusts through SSL_CERT_FILE.</summary>
+    public static readonly string CaFile = Path.Combine(Root, "stubs/GameServer/ca.pem");
 
     static string FindRoot()
     {
@@ -58,7 +60,7 @@ public static class Kit
         var info = new ProcessStartInfo("dotnet") { WorkingDirectory = Root, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
         info.ArgumentList.Add(dll);
         foreach (var a in args) info.ArgumentList.Add(a);
-        info.Environment["SSL_CERT_FILE"] = Path.Combine(Root, "stubs/GameServer/ca.pem");
+        info.Environment["SSL_CERT_FILE"] = CaFile;
         info.Environment["PING_ADDRESS"] = "127.0.0.1";
         if (prefs != null) info.Environment["PLAYERPREFS_FILE"] = prefs;
         if (server != null) info.Environment["GAME_SERVER"] = server;

@@ -223,7 +223,7 @@ public class RulesInProcess
     {
         using var caKey = RSA.Create(2048);
         using var leafKey = RSA.Create(2048);
-        var name = X509Certificate2.CreateFromPem(File.ReadAllText(Path.Combine(Kit.Root, "stubs/GameServer/ca.pem"))).SubjectName;
+        var name = X509Certificate2.CreateFromPem(File.ReadAllText(Kit.CaFile)).SubjectName;
         var caRequest = new CertificateRequest(name, caKey, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
         caRequest.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
         using var ca = caRequest.CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(2));
