@@ -46,10 +46,10 @@ public class FacebookMgr : MonoBehaviour {
 	public void AndroidInvite () {
 		// Invites are sent only when the profile holds a link that is neither empty nor the
 		// server's error marker; otherwise nothing happens.
-		if (MyProfile.Instance.GetFbLink () != (ObscuredString)(string.Empty) &&
+		if (MyProfile.Instance.GetFbLink () != string.Empty &&
 			MyProfile.Instance.GetFbLink () != Const.SERVERERROR_FBLink_Error) {
 			FacebookDelegate<IAppInviteResult> callback = this.handleResult;
-			FB.Mobile.AppInvite(new Uri((string)MyProfile.Instance.GetFbLink()) , null ,  callback);
+			FB.Mobile.AppInvite(new Uri(MyProfile.Instance.GetFbLink()) , null ,  callback);
 		}
 	}
 	public void AndroidInviteCustomImage () {

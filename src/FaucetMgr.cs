@@ -69,7 +69,7 @@ public class FaucetMgr : MonoBehaviour
 		}
 		
 		Analytics.Log(analyticEvent, 
-		              "amount:"+MyProfile.Instance.GetCurrency()+""	,
+		              "amount:"+MyProfile.Instance.GetCurrency()	,
 		              "error:"+lastErrorMsg													,
 		              "Email:"+MyProfile.Instance.GetLoggedInEmail()
 		              );
@@ -97,7 +97,7 @@ public class FaucetMgr : MonoBehaviour
 			return false;
 		}
 		
-		int waitTimeInSec = (int)Const.LockedWaitTimeInSec;
+		int waitTimeInSec = Const.LockedWaitTimeInSec;
 		if (timeRemainingDeviceStr == null) // Could be null for Old Addons.
 		{
 			waitTimeInSec = 0;
@@ -108,10 +108,8 @@ public class FaucetMgr : MonoBehaviour
 			ShowErrorPopup(errorMsgStr, AnalyticEvents.OnSynchData_Fail);
 			return false;
 		}
-		ObscuredInt trs = waitTimeInSec;
-		ObscuredInt ntr = ticketsRemaining;
 		// Synch data.
-		MyProfile.Instance.SynchUserData(trs, ntr);
+		MyProfile.Instance.SynchUserData(waitTimeInSec, ticketsRemaining);
 
 		return true; 
 	}

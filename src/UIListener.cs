@@ -700,7 +700,7 @@ public class UIListener : MonoBehaviour {
     FaucetMgr.Instance.Payment(MyProfile.Instance.GetCurrency());
 
     // Update Lucky meter
-    if ((float)MyProfile.Instance.GetLuckyMeter() == 1.0f) {
+    if (MyProfile.Instance.GetLuckyMeter() == 1.0f) {
       MyProfile.Instance.LuckyMeterReset();
     } else {
       MyProfile.Instance.LuckyMeterIncrease();
@@ -745,7 +745,7 @@ public class UIListener : MonoBehaviour {
     OnCloseScreen();
 
     // Check if we show the 'Rate me' popup
-    if (showRateMe && !MyProfile.Instance.HasShownRatePopup() && (double)lastTransactionAmount >= 1200d && MyProfile.Instance.GetClaimCount() > 3) {
+    if (showRateMe && !MyProfile.Instance.HasShownRatePopup() && lastTransactionAmount >= 1200d && MyProfile.Instance.GetClaimCount() > 3) {
       rateScreen.SetActive(true);  
     }
 

@@ -85,8 +85,8 @@ public class UIPrizes : MonoBehaviour
         {
             // Slots are filled from the end of values backward: with 5 values and 3 slots, slot 0
             // shows values[4], slot 1 values[3], slot 2 values[2]. values must hold at least
-            // prizes.Length entries, and r is truncated to int before formatting.
-            prizes[i].text = Utils.GetFormattedNumber((int )(randomValues.values[(randomValues.values.Count - 1) - i].r), NumberType.Generic);
+            // prizes.Length entries.
+            prizes[i].text = Utils.GetFormattedNumber(randomValues.values[(randomValues.values.Count - 1) - i].r, NumberType.Generic);
         }
 
         if (autoShowPrizes)

@@ -25,6 +25,6 @@ public class UISliderLuckyMeter : MonoBehaviour {
     {
         // Polled every frame; the lucky meter value is assigned directly, so its range must match
         // the slider's min and max.
-        slider.value = (float)MyProfile.Instance.GetLuckyMeter();
+        slider.value = MyProfile.Instance.GetLuckyMeter();
     }
 }

@@ -25,6 +25,6 @@ public class UISliderTickets : MonoBehaviour
     {
         // Float division gives 0..1 for counts up to MaxTickets, e.g. 3 of 10 tickets gives 0.3;
         // MaxTickets of zero would divide by zero and give infinity or NaN.
-        slider.value = (int )MyProfile.Instance.GetTicketsCount() / (float)(int )Const.MaxTickets;
+        slider.value = MyProfile.Instance.GetTicketsCount() / (float)Const.MaxTickets;
     }
 }

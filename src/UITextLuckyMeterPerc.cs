@@ -18,12 +18,12 @@ public class UITextLuckyMeterPerc : MonoBehaviour
 	private void UpdateText ()
 	{
 		// A zero or negative meter shows the prompt instead of a percentage.
-		if ((float) MyProfile.Instance.GetLuckyMeter() > 0) {
+		if (MyProfile.Instance.GetLuckyMeter() > 0) {
 			// The meter is multiplied by 100 for display, e.g. 0.37 shows "37%".
-			if ((float) MyProfile.Instance.GetLuckyMeter() < 10)
-				text.text = ((float) MyProfile.Instance.GetLuckyMeter () * 100).ToString ("0") + "%";
+			if (MyProfile.Instance.GetLuckyMeter() < 10)
+				text.text = (MyProfile.Instance.GetLuckyMeter () * 100).ToString ("0") + "%";
 			else
-				text.text = ((float) MyProfile.Instance.GetLuckyMeter () * 100).ToString ("00") + "%";
+				text.text = (MyProfile.Instance.GetLuckyMeter () * 100).ToString ("00") + "%";
 		} else {
 			text.text = "SPIN TO INCREASE LUCKY METER";
 		}

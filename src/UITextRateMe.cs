@@ -18,6 +18,6 @@ public class UITextRateMe : MonoBehaviour
     private void UpdateText()
     {
         // Built once in Awake from the app name.
-        text.text = "Would you like to <color=orange>rate</color> <size=50><color=yellow> " + (string)Const.AppName + "</color></size>?";
+        text.text = "Would you like to <color=orange>rate</color> <size=50><color=yellow> " + Const.AppName + "</color></size>?";
     }
 }

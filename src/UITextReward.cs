@@ -33,11 +33,11 @@ public class UITextReward : MonoBehaviour
         // wins if both exist.
         if (text)
         {
-            text.text = Utils.GetFormattedNumber((double)MyProfile.Instance.GetCurrency(), NumberType.Generic);
+            text.text = Utils.GetFormattedNumber(MyProfile.Instance.GetCurrency(), NumberType.Generic);
         }
         else if (tmproText)
         {
-            tmproText.text = Utils.GetFormattedNumber((double)MyProfile.Instance.GetCurrency(), NumberType.Generic);
+            tmproText.text = Utils.GetFormattedNumber(MyProfile.Instance.GetCurrency(), NumberType.Generic);
         }
     }    
     #endregion
