@@ -12,12 +12,12 @@ public class CryptoUtils : MonoBehaviour {
 		// Returns 32 lowercase hex characters, two per byte of the 16-byte digest; input is UTF-8
 		// encoded first.
 		using (MD5 md5 = MD5.Create()) {
-			byte[] aa = md5.ComputeHash(Encoding.UTF8.GetBytes(input));
+			byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(input));
 			StringBuilder sb = new StringBuilder ();
-			for (int i = 0; i < aa.Length; i++) {
-				sb.Append (aa[i].ToString ("x2"));
+			for (int i = 0; i < hash.Length; i++) {
+				sb.Append (hash[i].ToString ("x2"));
 			}
-			return (ObscuredString)sb.ToString ();
+			return sb.ToString ();
 		}
 	}
 }

@@ -27,26 +27,25 @@ public class UIImageArray : MonoBehaviour
 		{
 			// The prefab must be a GameObject carrying an Image, since the cast and the color
 			// assignment run before the null checks.
-			GameObject gameObject = Instantiate(prefab) as GameObject ;
-			var red ="roulette_slot" + i.ToString("00");
-			gameObject.name =red;
-			gameObject.transform.SetParent(base.transform, false);
-			var image = gameObject.GetComponent<UnityEngine.UI.Image>();
+			GameObject slot = Instantiate(prefab) as GameObject ;
+			slot.name = "roulette_slot" + i.ToString("00");
+			slot.transform.SetParent(transform, false);
+			var image = slot.GetComponent<UnityEngine.UI.Image>();
 			// Colors cycle when there are fewer colors than slots; an empty colors array throws
 			// here.
 			image.color = colors[i % colors.Length];
-				var text = gameObject.GetComponentInChildren<UnityEngine.UI.Text>();
+				var text = slot.GetComponentInChildren<UnityEngine.UI.Text>();
 			if (image)
 			{
 				image.rectTransform.pivot = new Vector2(0.5f, 0f);
 				// Slots are spaced 360/numSlots degrees clockwise from 78.75; with 16 slots that
 				// is 22.5 each, so slot 0 sits at 78.75 and slot 1 at 56.25.
-				float num = 78.75f - (float)i * 360f / numSlots;
-				float f = (float)Mathf.PI / 180f * num;
+				float angle = 78.75f - i * 360f / numSlots;
+				float radians = Mathf.Deg2Rad * angle;
 				// Pivot at the bottom edge plus a 270 offset turns each slot so it points outward
 				// along its own angle from the center.
-				image.rectTransform.rotation = Quaternion.Euler(0f, 0f, 270f + num);
-				image.rectTransform.anchoredPosition = (center.anchoredPosition + Vector2.right * Mathf.Cos(f) * centerRadius + Vector2.up * Mathf.Sin(f) * centerRadius);
+				image.rectTransform.rotation = Quaternion.Euler(0f, 0f, 270f + angle);
+				image.rectTransform.anchoredPosition = (center.anchoredPosition + Vector2.right * Mathf.Cos(radians) * centerRadius + Vector2.up * Mathf.Sin(radians) * centerRadius);
 			}
 			if(text)
 			{

@@ -38,9 +38,9 @@ public class UIRankingsLB : MonoBehaviour {
             rows[i].username.text = "LOADING";
             rows[i].amount.text = "---,--- SAT";
         }
-        foreach(var src in rankingBottomTexts)
+        foreach(var bottomText in rankingBottomTexts)
         {
-            src.UpdateText("---");
+            bottomText.UpdateText("---");
         }
         playerPositionText.text = "---";
     }
@@ -87,9 +87,9 @@ public class UIRankingsLB : MonoBehaviour {
         // Each case overwrites amountStr; a textType outside these cases reuses the previous
         // entry's amount, or "0" for the first.
         string amountStr = "0";
-        foreach(var src in rankingBottomTexts)
+        foreach(var bottomText in rankingBottomTexts)
         {
-            switch (src.textType)
+            switch (bottomText.textType)
             {
                 case RankingsTextType.EarnedToday:
                     amountStr = Utils.GetFormattedNumber(rankingData.earned_today, NumberType.BTC);
@@ -104,7 +104,7 @@ public class UIRankingsLB : MonoBehaviour {
                     amountStr = Utils.GetFormattedNumber(rankingData.earned_by_referrals_all_time, NumberType.BTC);
                 break;
             }
-            src.UpdateText(amountStr);
+            bottomText.UpdateText(amountStr);
         }
 
         playerPositionText.text = Utils.GetFormattedNumber(rankingData.player_position, NumberType.Generic);

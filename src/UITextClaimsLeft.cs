@@ -17,8 +17,8 @@ public class UITextClaimsLeft : MonoBehaviour
 
 	private void UpdateText ()
 	{
-		var missingTicketsCount = MyProfile.Instance.GetTicketsCount();
+		var ticketsLeft = MyProfile.Instance.GetTicketsCount();
 		// Refreshed every frame; e.g. 2 tickets and a limit of 5 show "CLAIMS LEFT 2/5".
-		text.text = "CLAIMS LEFT " + missingTicketsCount + "/" + Const.MaxTickets;
+		text.text = "CLAIMS LEFT " + ticketsLeft + "/" + Const.MaxTickets;
 	}
 }
