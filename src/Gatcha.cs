@@ -67,7 +67,7 @@ public class Gatcha : MonoBehaviour
 	{
 		yield return new WaitForSeconds(spinTime);
 
-		double prize = RandomValuesMgr.Instance.GetRandomValue() * (double)RouletteMgr.Instance.GetFrenzyMultiplier();
+		double prize = RandomValuesMgr.Instance.GetRandomValue() * RouletteMgr.Instance.GetFrenzyMultiplier();
 		MyProfile.Instance.SetCurrency(prize);
 		SfxMgr.Instance.OnPlaySfx(SfxType.CapsuleOpen);
 		SfxMgr.Instance.OnPlaySfx(SfxType.PrizeYey);
@@ -79,7 +79,7 @@ public class Gatcha : MonoBehaviour
 	#region Double or nothing
 	private void DoubleOrNothing()
 	{
-		if (RouletteMgr.Instance.State != RouletteState.Reward || (double)MyProfile.Instance.GetCurrency() <= 0)
+		if (RouletteMgr.Instance.State != RouletteState.Reward || MyProfile.Instance.GetCurrency() <= 0)
 			return;
 
 		RouletteMgr.Instance.SetState(RouletteState.SpinningDoubleOrNothing);

@@ -49,7 +49,7 @@ public class MyProfile : MonoBehaviour
 
 		email = PlayerPrefs.GetString(EmailKey, string.Empty);
 		isCheater = PlayerPrefs.GetInt(CheaterKey, 0) == 1;
-		tickets = PlayerPrefs.GetInt(TicketsKey, (int)Const.MaxTickets);
+		tickets = PlayerPrefs.GetInt(TicketsKey, Const.MaxTickets);
 		long lockEnd;
 		lockEndUtc = long.TryParse(PlayerPrefs.GetString(LockEndKey, "0"), out lockEnd) ? DateTime.FromBinary(lockEnd) : DateTime.MinValue;
 		claimCount = PlayerPrefs.GetInt(ClaimCountKey, 0);
@@ -138,7 +138,7 @@ public class MyProfile : MonoBehaviour
 
 	public void ResetTicketsCount(SynchType synchType)
 	{
-		tickets = (int)Const.MaxTickets;
+		tickets = Const.MaxTickets;
 		PlayerPrefs.SetInt(TicketsKey, tickets);
 		PlayerPrefs.Save();
 	}
@@ -148,8 +148,8 @@ public class MyProfile : MonoBehaviour
 	/// </summary>
 	public void SynchUserData(ObscuredInt secondsLocked, ObscuredInt ticketsCount)
 	{
-		tickets = (int)ticketsCount;
-		lockEndUtc = DateTime.UtcNow.AddSeconds((int)secondsLocked);
+		tickets = ticketsCount;
+		lockEndUtc = DateTime.UtcNow.AddSeconds(secondsLocked);
 		PlayerPrefs.SetInt(TicketsKey, tickets);
 		PlayerPrefs.SetString(LockEndKey, lockEndUtc.ToBinary().ToString());
 		PlayerPrefs.Save();
@@ -165,7 +165,7 @@ public class MyProfile : MonoBehaviour
 	#region Spins in session
 	public void IncreaseSpinsCountInSession()
 	{
-		spinsCountInSession = (int)spinsCountInSession + 1;
+		spinsCountInSession = spinsCountInSession + 1;
 	}
 
 	public int GetSpinsCountInSession()
@@ -180,7 +180,7 @@ public class MyProfile : MonoBehaviour
 
 	public bool CanTriggerAdFreeSpin()
 	{
-		return (int)spinsCountInSession < Const.NumSpinsForVideoWatch;
+		return spinsCountInSession < Const.NumSpinsForVideoWatch;
 	}
 
 	public bool CanTriggerAdSpin()
@@ -207,7 +207,7 @@ public class MyProfile : MonoBehaviour
 
 	public void IncreaseClaimCount()
 	{
-		claimCount = (int)claimCount + 1;
+		claimCount = claimCount + 1;
 		PlayerPrefs.SetInt(ClaimCountKey, claimCount);
 		PlayerPrefs.Save();
 	}
@@ -219,12 +219,12 @@ public class MyProfile : MonoBehaviour
 	/// </summary>
 	public float GetLuckyMeter()
 	{
-		return (int)luckyMeterTenths / 10f;
+		return luckyMeterTenths / 10f;
 	}
 
 	public void LuckyMeterIncrease()
 	{
-		SetLuckyMeterTenths(Math.Min(10, (int)luckyMeterTenths + 1));
+		SetLuckyMeterTenths(Math.Min(10, luckyMeterTenths + 1));
 	}
 
 	public void LuckyMeterReset()

@@ -50,7 +50,7 @@ public class RandomValuesMgr : MonoBehaviour
 		double cumulative = 0;
 		for (int i = 0; i < spec.values.Count; i++)
 		{
-			cumulative += (double)spec.values[i].p;
+			cumulative += spec.values[i].p;
 			if (rnd < cumulative)
 				return spec.values[i].r;
 		}
@@ -60,7 +60,7 @@ public class RandomValuesMgr : MonoBehaviour
 	#region Request
 	private void GetValues()
 	{
-		string url = (string)RandomValuesURL + "?game_id=" + (string)Const.Game_ID;
+		string url = RandomValuesURL + "?game_id=" + Const.Game_ID;
 		HTTPRequest request = new HTTPRequest(new Uri(url), HTTPMethods.Get, delegate(HTTPRequest req, HTTPResponse resp)
 		{
 			switch (req.State)
@@ -78,7 +78,7 @@ public class RandomValuesMgr : MonoBehaviour
 							OnValuesFailed("parse error. " + e.Message);
 							break;
 						}
-						if ((int)newSpec.success == 1 && newSpec.values.Count > 0)
+						if (newSpec.success == 1 && newSpec.values.Count > 0)
 							OnValuesSuccess(newSpec);
 						else
 							OnValuesFailed(newSpec.error_message);

@@ -44,13 +44,13 @@ public class RankingsMgr : MonoBehaviour
 
 		string email = MyProfile.Instance.GetLoggedInEmail();
 		long timeStamp = Utils.GetTimeStamp();
-		string signatureInput = "user" + email + "timestamp" + timeStamp + (string)Const.f_serutangis;
+		string signatureInput = "user" + email + "timestamp" + timeStamp + Const.f_serutangis;
 
-		string url = (string)RankingsURL;
+		string url = RankingsURL;
 		url += "?user=" + Uri.EscapeDataString(email);
-		url += "&game_id=" + (string)Const.Game_ID;
+		url += "&game_id=" + Const.Game_ID;
 		url += "&timestamp=" + timeStamp;
-		url += "&signature=" + (string)CryptoUtils.GetMd5Hash(signatureInput);
+		url += "&signature=" + CryptoUtils.GetMd5Hash(signatureInput);
 
 		HTTPRequest request = new HTTPRequest(new Uri(url), HTTPMethods.Get, delegate(HTTPRequest req, HTTPResponse resp)
 		{
