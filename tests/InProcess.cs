@@ -97,7 +97,7 @@ public static class Game
 public class InProcess
 {
     [Fact]
-    public void Job11_TamperingAtRunTimeFlagsTheProfileAndBlocksClaims()
+    public void TamperingAtRunTimeFlagsTheProfileAndBlocksClaims()
     {
         using var server = new Server();
         var prefs = Game.Prefs("cheat@x.example");
@@ -124,7 +124,7 @@ public class InProcess
     }
 
     [Fact]
-    public void Job15_RateMeAfterABigTransferAndSomeClaims()
+    public void RateMeAfterABigTransferAndSomeClaims()
     {
         using var server = new Server();
         var ok = Game.Play(server.Port, Game.Prefs("rate@x.example", "\"claimCount\":3"), Game.Concat("wait 0", Game.Loaded, "tap PrizesButton",

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// One test a job of DESIGN.md's list, each played from the start (host/) as a player would,
+/// One test a job of the game, each played from the start (host/) as a player would,
 /// against its own stand-in server, asserting on what the host prints.
 /// </summary>
 public class Jobs
@@ -30,7 +30,7 @@ public class Jobs
     static string Sat(int value) => value.ToString("#,0", CultureInfo.InvariantCulture);
 
     [Fact]
-    public void Job01_Launch_SplashToGame_OfflineToInternetCheckAndRetryBack()
+    public void Launch_SplashToGame_OfflineToInternetCheckAndRetryBack()
     {
         using var server = new Server();
         var online = Kit.Play(server, "show\nwait 2.5\nshow");
@@ -48,7 +48,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job02_SanityCheck_MaintenanceScreen_NewVersionScreenDownloadsTheLink()
+    public void SanityCheck_MaintenanceScreen_NewVersionScreenDownloadsTheLink()
     {
         using (var server = new Server("--maintenance"))
         {
@@ -66,7 +66,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job03_PrizeTable_SynchingWhileFetching_PanelFilledAndToggled()
+    public void PrizeTable_SynchingWhileFetching_PanelFilledAndToggled()
     {
         using var server = new Server();
         var output = Kit.Play(server, "wait 2.5\nshow\nwait 5\nshow\ntap PrizesButton\nshow\ntap PrizesButton\nshow", delay: 1.5);
@@ -84,7 +84,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job04_FreeSpin_PrizeFromTable_SpinsLeftCount_BlockedWhileAScreenIsOpen()
+    public void FreeSpin_PrizeFromTable_SpinsLeftCount_BlockedWhileAScreenIsOpen()
     {
         using var server = new Server();
         var output = Kit.Play(server, Launch + "tap PrizesButton\nshow\n" + Spin + "show\ntap PrizesButton\ntap FreeSpinButton");
@@ -102,7 +102,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job05_VideoSpinAndVideoDoubleOrNothing_PlayTheRewardedAd()
+    public void VideoSpinAndVideoDoubleOrNothing_PlayTheRewardedAd()
     {
         using var server = new Server();
         const string videoDon = Don + "tap VideoDONButton\nwait 1.2\n";
@@ -134,7 +134,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job06_DoubleOrNothing_DoublesOrLoses_UsesTheFreeTry_WithItsSounds()
+    public void DoubleOrNothing_DoublesOrLoses_UsesTheFreeTry_WithItsSounds()
     {
         using var server = new Server();
         var output = Kit.Play(server, Launch + "tap PrizesButton\n" + Spin + Don + "show");
@@ -162,7 +162,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job07_SignIn_ValidatesTheEmail_Cancel_ClaimBeforeLoginClaimsAfterIt()
+    public void SignIn_ValidatesTheEmail_Cancel_ClaimBeforeLoginClaimsAfterIt()
     {
         using var server = new Server();
         var output = Kit.Play(server, Launch + "tap PrizesButton\ntap LoginButton\ntype EmailField not-an-email\nshow\n"
@@ -183,7 +183,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job08_CheckUser_SyncsTicketsAndLock_KeepsTheReferral_BlacklistedEmailMessage()
+    public void CheckUser_SyncsTicketsAndLock_KeepsTheReferral_BlacklistedEmailMessage()
     {
         using var server = new Server("--blacklist", "bad@x.example");
         // A returning player whose saved profile still says 2 tickets and a lock of an hour.
@@ -199,7 +199,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job09_Claim_RewardScreenWithTheAmount_LuckyMeterAndFrenzy_LockCountdownAndRefill()
+    public void Claim_RewardScreenWithTheAmount_LuckyMeterAndFrenzy_LockCountdownAndRefill()
     {
         using var server = new Server("--lock-seconds", "4");
         var prefs = Kit.Prefs("\"luckyMeter\":9,\"ratePopupShown\":1", "\"email\":\"claim@x.example\"");
@@ -236,7 +236,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job10_AntiProxy_PinFailingCertificateShowsTheScreenWithCode23()
+    public void AntiProxy_PinFailingCertificateShowsTheScreenWithCode23()
     {
         using var server = new Server("--cert", "stubs/GameServer/badserver.pem", "--key", "stubs/GameServer/badserver.key");
         var prefs = Kit.Prefs("", "\"email\":\"proxy@x.example\"");
@@ -253,7 +253,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job11_AntiCheat_FlaggedProfileShowsTheScreen_BlocksClaims_OkCloses()
+    public void AntiCheat_FlaggedProfileShowsTheScreen_BlocksClaims_OkCloses()
     {
         using var server = new Server();
         var prefs = Kit.Prefs("\"cheater\":1", "\"email\":\"cheat@x.example\"");
@@ -269,7 +269,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job12_Faq_OpensEntries_LastEntryOpensItsLink_Closes()
+    public void Faq_OpensEntries_LastEntryOpensItsLink_Closes()
     {
         using var server = new Server();
         var output = Kit.Play(server, Launch + "tap FAQButton\ntap FAQ1\nshow\ntap FAQDescButton\ntap FAQ6\ntap FAQDescButton\ntap FAQCloseButton\nshow");
@@ -283,7 +283,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job13_Rankings_WelcomeBackForReferralEarnings_InviteButtons_Leaderboard()
+    public void Rankings_WelcomeBackForReferralEarnings_InviteButtons_Leaderboard()
     {
         using var server = new Server();
         var referrer = Kit.Prefs("", "\"email\":\"ref@x.example\"");
@@ -308,7 +308,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job14_Social_FacebookTweetMailAndCopiedLinks_CarryTheReferralCode()
+    public void Social_FacebookTweetMailAndCopiedLinks_CarryTheReferralCode()
     {
         using var server = new Server();
         var output = Kit.Play(server, Launch + "tap SocialButton\ntap ShareFBButton\ntap SocialButton\ntap ShareTWButton\n"
@@ -322,7 +322,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job16_Offerwall_CreditShowsTheOkScreen_ClosingShowsAnInterstitial_FailureTheFailScreen()
+    public void Offerwall_CreditShowsTheOkScreen_ClosingShowsAnInterstitial_FailureTheFailScreen()
     {
         using var server = new Server();
         var output = Kit.Play(server, Launch + "tap OfferwallButton\nshow\ntap SupersonicOKCloseButton\nshow\n" +
@@ -338,7 +338,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job17_BuyWithBitsOpensTheWallet_MoreGamesIsLogged()
+    public void BuyWithBitsOpensTheWallet_MoreGamesIsLogged()
     {
         using var server = new Server();
         var output = Kit.Play(server, Launch + "tap BuyWithBitsButton\ntap MoreGamesButton");
@@ -348,7 +348,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job18_BackKey_ClosesTheTopScreenElseAsksToQuit_QuittingSchedulesNotifications()
+    public void BackKey_ClosesTheTopScreenElseAsksToQuit_QuittingSchedulesNotifications()
     {
         using var server = new Server();
         var output = Kit.Play(server, Launch + "tap FAQButton\nkey escape\nshow\nkey escape\nshow\nkey escape\nshow\ntap QuitYesButton");
@@ -361,7 +361,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job19_StylePicker_LogsTheStyleAndReloadsTheGame()
+    public void StylePicker_LogsTheStyleAndReloadsTheGame()
     {
         using var server = new Server();
         var output = Kit.Play(server, Launch + "tap PrizesButton\nshow\ntap StyleButton\nwait 1\nshow");
@@ -374,7 +374,7 @@ public class Jobs
     }
 
     [Fact]
-    public void Job20_Hud_ShowsTheProfileAndTheEffectsMove()
+    public void Hud_ShowsTheProfileAndTheEffectsMove()
     {
         using var server = new Server();
         var prefs = Kit.Prefs("\"luckyMeter\":10", "\"email\":\"hud@x.example\"");

@@ -101,7 +101,8 @@ public class Rules
     [Fact]
     public void RouletteMgr_SecondDoubleOrNothingIsTheLast()
     {
-        // The first try's outcomes are Job06's; after a won first try, the video try plays x4 or x0 and ends the tries.
+        // The first try's outcomes are the double-or-nothing job's; after a won first try, the video try plays x4
+        // or x0 and ends the tries.
         using var server = new Server();
         const string round = "tap FreeSpinButton\nwait 2.5\ntap DoubleOrNothingButton\nwait 1.3\ntap VideoDONButton\nwait 1.3\nshow\n";
         var o = Kit.Play(server, Launch + "tap PrizesButton\n" + round + round + round);
@@ -149,8 +150,8 @@ public class Rules
     [Fact]
     public void Frenzy_DoublesEveryPrize_TheNextClaimEmptiesTheMeter()
     {
-        // Job09 reaches frenzy and checks one draw; 20, 100, 500 and 1,000 are table prizes too, so one draw
-        // misses a dropped multiplier 4 times in 10. Four draws miss it 3 times in 100.
+        // The claim job reaches frenzy and checks one draw; 20, 100, 500 and 1,000 are table prizes too, so one
+        // draw misses a dropped multiplier 4 times in 10. Four draws miss it 3 times in 100.
         using var server = new Server();
         var o = Kit.Play(server, Launch + "tap PrizesButton\n" + string.Concat(Enumerable.Repeat("tap FreeSpinButton\nwait 2.3\n", 4)) +
                              "tap ClaimButton\nwait 1.5\nshow", Game.Prefs("lucky@x.example", "\"luckyMeter\":10"));
